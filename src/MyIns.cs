@@ -107,6 +107,13 @@ namespace SetupDLL
 				}
 				try
 				{
+					System.IO.File.Delete(UserDesktopPath + "\\物通配货软件.lnk"); 
+				}
+				catch
+				{
+				}
+				try
+				{
 					System.IO.File.Delete(UserStartProgramPath + "\\中国物通.exe.lnk"); 
 				}
 				catch
@@ -121,6 +128,18 @@ namespace SetupDLL
 				try
 				{
 					System.IO.File.Delete(UserStartProgramPath + "\\卸载.lnk"); 
+				}
+				catch
+				{}
+				try
+				{
+					System.IO.File.Delete(UserStartProgramPath + "\\物通配货软件.lnk"); 
+				}
+				catch
+				{}
+				try
+				{
+					System.IO.File.Delete(UserStartProgramPath + "\\卸载物通配货软件.lnk"); 
 				}
 				catch
 				{}

@@ -57,7 +57,8 @@ namespace SetupDLL.Tests
 		[InlineData(true)]
 		public void UninstallRemovesTheNamedShortcutsEachOnItsOwn(bool folderInTheWay)
 		{
-			foreach (string name in new[] { "中国物通.lnk", "中国物通.exe.lnk", "物通配货软件.lnk" })
+			Setup.Program.Main(new[] { "/targetdir=/opt/app" });
+			foreach (string name in new[] { "中国物通.lnk", "中国物通.exe.lnk" })
 			{
 				File.WriteAllText(this.Desktop + "/" + name, "");
 			}
@@ -71,7 +72,7 @@ namespace SetupDLL.Tests
 				Directory.CreateDirectory(this.Desktop + "/中国物通.lnk");
 			}
 			Setup.Program.Main(new[] { "/targetdir=/opt/app", "/u" });
-			Assert.Equal(folderInTheWay ? new[] { "中国物通.lnk", "物通配货软件.lnk" } : new[] { "物通配货软件.lnk" }, this.Files(this.Desktop));
+			Assert.Equal(folderInTheWay ? new[] { "中国物通.lnk" } : new string[0], this.Files(this.Desktop));
 			Assert.Empty(this.Files(this.Menu));
 		}
 	}
